@@ -2,6 +2,7 @@
 // inspector fields and runs frames) and makes the calls that the rest of the game would make, one block
 // a job, printing what came back.
 using System;
+using System.Linq;
 using UnityEngine;
 
 Console.WriteLine("== Empty scene");
@@ -13,6 +14,58 @@ Console.WriteLine("== Licence");
 const string madeUpKey = "QWERT-YUIOP-ASDFG-HJKLZ";
 Console.WriteLine("user id: {0}", LicenceChalengeCalculator.GetUserIdFromLicenceKey(madeUpKey));
 Console.WriteLine("format check of {0}: {1}", madeUpKey, LicenceChalengeCalculator.LicenceAppearsValid(madeUpKey) ? "passed" : "refused");
+
+Console.WriteLine("== Gun, server");
+Host.Clear();
+uLink.Network.isServer = true;
+Scene.Network(Scene.BulletPrefab());
+var gun = new GunItem(100, "Items/Rifle", "Rifle").SetEntityEffect(EEntityFluidEffectType.Health, -40);
+var server = Scene.Player<EquippedHandlerServer>("PlayerServer");
+server.GetComponent<Inventory>().Items.Add(Scene.Ammo(7));
+server.EquippedItem = new ItemInstance(gun, 1) { AuxData = 5 };
+var target = Scene.Box("Target", new Vector3(0, 0, 10), Vector3.one * 2).AddComponent<EntityStats>();
+target.Fluids[EEntityFluidEffectType.Health] = 100;
+gun.Equip(server);
+Scene.UpdateServer(gun, server, new InputControls(), 8);
+for (var shot = 0; shot < 5; shot++)
+{
+	Scene.UpdateServer(gun, server, new InputControls { PrimaryTrigger = true });
+	Scene.UpdateServer(gun, server, new InputControls());
+}
+Console.WriteLine("after 5 shots: clip {0}, reserve {1}", server.EquippedItem.AuxData, server.GetStorage().CountItem((int)EItemCode.Bullet));
+Scene.UpdateServer(gun, server, new InputControls(), 30);
+Console.WriteLine("after the reload: clip {0}, reserve {1}, target health {2}", server.EquippedItem.AuxData, server.GetStorage().CountItem((int)EItemCode.Bullet), target.Fluids[EEntityFluidEffectType.Health]);
+Console.WriteLine("sent: {0}", Sent(server.networkView));
+
+Console.WriteLine("== Gun, owner");
+Host.Clear();
+uLink.Network.isServer = true;
+Scene.Network(Scene.BulletPrefab());
+var preloader = Scene.Player<EquippedHandlerServer>("PlayerServer");
+gun.Equip(preloader);
+Scene.UpdateServer(gun, preloader, new InputControls(), 4);
+uLink.Network.isServer = false;
+uLink.Network.isClient = true;
+var owner = Scene.Player<EquippedHandlerOwner>("PlayerOwner");
+owner.GetComponent<Inventory>().Items.Add(Scene.Ammo(3));
+var ownerClip = new ItemInstance(gun, 1) { AuxData = 2 };
+gun.Equip(owner);
+foreach (var sent in preloader.networkView.sent)
+{
+	var preload = (NetworkEventPreloadProjectile)sent.args[0];
+	gun.SetPreloadedProjectileOwner(owner, uLink.NetworkView.Find(preload.NetworkViewId).GetComponent<Projectile>());
+}
+Scene.UpdateOwner(gun, ownerClip, owner, new InputControls(), 8);
+Console.WriteLine("HUD: {0}", Singleton<EquipmentContextHUD>.Instance.Text);
+Scene.UpdateOwner(gun, ownerClip, owner, new InputControls { PrimaryTrigger = true });
+Console.WriteLine("fired: clip {0}, Fire {1}, muzzle flashes {2}, sound {3}", ownerClip.AuxData, owner.GetComponentInChildren<Animator>().GetBool("Fire"), owner.GetComponent<CharacterAnimationInputs>().MuzzleFlashes, owner.GetComponent<AudioSource>().lastOneShot);
+Console.WriteLine("HUD: {0}", Singleton<EquipmentContextHUD>.Instance.Text);
+Console.WriteLine("ammo type: {0}", gun.GetAmmoType());
+
+static string Sent(uLink.NetworkView view)
+{
+	return string.Join(", ", view.sent.GroupBy(s => s.rpcName + " " + s.args[0].GetType().Name).Select(g => g.Key + " x" + g.Count()));
+}
 
 static void Frames(int count, float deltaTime = 0.1f)
 {

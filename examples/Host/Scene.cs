@@ -1,0 +1,82 @@
+using UnityEngine;
+
+/// <summary>
+/// What a scene would hold for the example's blocks, and the calls that the equip system makes each
+/// frame. The tests build their scenes with it too.
+/// </summary>
+public static class Scene
+{
+	public const float Delta = 0.1f;
+
+	/// <summary>
+	/// A player of one side holding a weapon: network view, motor, animator, audio, aim, inventory
+	/// and the handler, whose CamPivot is the player itself.
+	/// </summary>
+	public static T Player<T>(string name) where T : EquippedHandlerBase
+	{
+		var player = new GameObject(name);
+		player.AddComponent<uLink.NetworkView>().owner = new uLink.NetworkPlayer(1);
+		player.AddComponent<CharacterMotorSimple>();
+		player.AddComponent<CharacterAnimationInputs>();
+		player.AddComponent<Animator>();
+		player.AddComponent<PlayerAudioManager>().ImpactSource = player.AddComponent<AudioSource>();
+		player.AddComponent<NetMovementClientOwner>();
+		player.AddComponent<Inventory>();
+		var handler = player.AddComponent<T>();
+		handler.CamPivot = player.transform;
+		return handler;
+	}
+
+	/// <summary>
+	/// The network manager with the prefabs that the scene assigns to it.
+	/// </summary>
+	public static HNetworkManager Network(params GameObject[] prefabs)
+	{
+		var manager = new GameObject("Network").AddComponent<HNetworkManager>();
+		manager.Prefabs.AddRange(prefabs);
+		return manager;
+	}
+
+	public static GameObject BulletPrefab()
+	{
+		var prefab = new GameObject("BulletProjectile");
+		prefab.AddComponent<Projectile>();
+		return prefab;
+	}
+
+	/// <summary>
+	/// A box collider of the given size at the position, on the layer.
+	/// </summary>
+	public static GameObject Box(string name, Vector3 position, Vector3 size, int layer = 0)
+	{
+		var box = new GameObject(name) { layer = layer };
+		box.transform.position = position;
+		box.AddComponent<BoxCollider>().size = size;
+		return box;
+	}
+
+	public static ItemInstance Ammo(int count)
+	{
+		return new ItemInstance((Item)Singleton<GlobalItemManager>.Instance.GetItem((int)EItemCode.Bullet), count);
+	}
+
+	public static void UpdateServer<TItem, TState>(WeaponBaseItem<TItem, TState> item, EquippedHandlerServer handler, InputControls input, int frames = 1)
+		where TItem : WeaponBaseItem<TItem, TState> where TState : ItemBaseEquippedState, new()
+	{
+		for (var i = 0; i < frames; i++)
+		{
+			Host.RunFrame(Delta);
+			item.UpdateEquippedServer(Delta, handler.EquippedItem, handler, ref input, 0);
+		}
+	}
+
+	public static void UpdateOwner<TItem, TState>(WeaponBaseItem<TItem, TState> item, ItemInstance itemInstance, EquippedHandlerOwner handler, InputControls input, int frames = 1)
+		where TItem : WeaponBaseItem<TItem, TState> where TState : ItemBaseEquippedState, new()
+	{
+		for (var i = 0; i < frames; i++)
+		{
+			Host.RunFrame(Delta);
+			item.UpdateEqippedOwner(Delta, itemInstance, handler, ref input, 0);
+		}
+	}
+}
