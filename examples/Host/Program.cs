@@ -62,6 +62,33 @@ Console.WriteLine("fired: clip {0}, Fire {1}, muzzle flashes {2}, sound {3}", ow
 Console.WriteLine("HUD: {0}", Singleton<EquipmentContextHUD>.Instance.Text);
 Console.WriteLine("ammo type: {0}", gun.GetAmmoType());
 
+Console.WriteLine("== Melee");
+Host.Clear();
+uLink.Network.isClient = true;
+var pickaxe = new MeleeWeaponItem(101, "Items/Pickaxe", "Pickaxe").SetEntityEffect(EEntityFluidEffectType.MineHealth, -25);
+var rock = Scene.Target("Rock", new Vector3(0, 0, 2), EMaterialType.Stone, EEntityFluidEffectType.MineHealth);
+var crate = Scene.Target("Crate", new Vector3(2, 0, 0), EMaterialType.Wood, EEntityFluidEffectType.Health);
+var miner = Scene.Player<EquippedHandlerOwner>("PlayerOwner");
+pickaxe.OnStatsHit.AddListener((stats, handler) => Console.WriteLine("OnStatsHit: {0} by {1}", stats.name, handler.name));
+pickaxe.Equip(miner);
+foreach (var aim in new[] { 0f, 90f })
+{
+	miner.GetComponent<NetMovementClientOwner>().ActualFireRotation = Quaternion.Euler(0, aim, 0);
+	Scene.UpdateOwner(pickaxe, null, miner, new InputControls { Primary = true });
+	Scene.UpdateOwner(pickaxe, null, miner, new InputControls(), 12);
+	Console.WriteLine("swing at {0}: sound {1}, Fire {2}", aim, miner.GetComponent<AudioSource>().lastOneShot, miner.GetComponent<Animator>().GetBool("Fire"));
+}
+Console.WriteLine("SwingHitGood {0}, SwingHitBad {1}", miner.GetComponent<Animator>().GetBool("SwingHitGood"), miner.GetComponent<Animator>().GetBool("SwingHitBad"));
+Console.WriteLine("rock MineHealth {0}, crate MineHealth {1}", rock.Fluids[EEntityFluidEffectType.MineHealth], crate.Fluids[EEntityFluidEffectType.MineHealth]);
+uLink.Network.isClient = false;
+uLink.Network.isServer = true;
+var swinger = Scene.Player<EquippedHandlerServer>("PlayerServer");
+pickaxe.Equip(swinger);
+Scene.UpdateServer(pickaxe, swinger, new InputControls { Primary = true });
+Scene.UpdateServer(pickaxe, swinger, new InputControls(), 6);
+var hit = (NetworkEventMaterialHit)swinger.networkView.sent.Last().args[0];
+Console.WriteLine("sent: {0}; material hit {1} at {2}, good {3}", Sent(swinger.networkView), hit.Material, hit.Position, hit.IsGood);
+
 static string Sent(uLink.NetworkView view)
 {
 	return string.Join(", ", view.sent.GroupBy(s => s.rpcName + " " + s.args[0].GetType().Name).Select(g => g.Key + " x" + g.Count()));

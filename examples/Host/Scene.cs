@@ -55,6 +55,18 @@ public static class Scene
 		return box;
 	}
 
+	/// <summary>
+	/// A one-metre box with EntityStats, made of the material and mined by the effect.
+	/// </summary>
+	public static EntityStats Target(string name, Vector3 position, EMaterialType material, EEntityFluidEffectType minableEffect)
+	{
+		var target = Box(name, position, Vector3.one);
+		var config = target.AddComponent<MaterialConfig>();
+		config.Material = material;
+		config.MinableEffect = minableEffect;
+		return target.AddComponent<EntityStats>();
+	}
+
 	public static ItemInstance Ammo(int count)
 	{
 		return new ItemInstance((Item)Singleton<GlobalItemManager>.Instance.GetItem((int)EItemCode.Bullet), count);
