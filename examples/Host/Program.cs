@@ -89,6 +89,35 @@ Scene.UpdateServer(pickaxe, swinger, new InputControls(), 6);
 var hit = (NetworkEventMaterialHit)swinger.networkView.sent.Last().args[0];
 Console.WriteLine("sent: {0}; material hit {1} at {2}, good {3}", Sent(swinger.networkView), hit.Material, hit.Position, hit.IsGood);
 
+Console.WriteLine("== Spawning");
+Host.Clear();
+uLink.Network.isServer = true;
+var grid = new GameObject("Grid").AddComponent<PlayerActivityGrid>();
+grid.CellManager.CellSize = 10;
+grid.CellManager.CellsPerRow = 2;
+var boar = new GameObject("Boar");
+Scene.Network(boar);
+Scene.Box("Meadow", new Vector3(5, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.TerrainLayer).AddComponent<GroundMarker>();
+Scene.Box("Rooftop", new Vector3(15, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.ConstructionsLayer);
+var boars = new SpawnConfiguration { Object = boar };
+var cells = new[] { new PlayerActivityCell { Cell = 0 }, new PlayerActivityCell { Cell = 1 } };
+foreach (var cell in cells)
+{
+	boars.CellSpawnRates[cell.Cell] = 3;
+	boars.ActivateCell(cell);
+}
+for (var minute = 0; minute < 4; minute++)
+{
+	foreach (var cell in cells)
+	{
+		boars.UpdateCell(cell, minute * 60);
+		var record = boars.CellData[cell.Cell];
+		Console.WriteLine("t = {0} s, cell {1}: {2} spawned, fatigue {3}; {4}", minute * 60, cell.Cell, record.Objects.Count, record.CellFatigue, string.Join(" ", record.Objects.Select(o => o.transform.position)));
+	}
+}
+boars.DeActivateCell(cells[0]);
+Console.WriteLine("after DeActivateCell: {0} in cell 0, fatigue {1}, boars left in the scene {2}", boars.CellData[0].Objects.Count, boars.CellData[0].CellFatigue, GameObject.FindObjectOfType<uLink.NetworkView>() == null ? 0 : 1);
+
 static string Sent(uLink.NetworkView view)
 {
 	return string.Join(", ", view.sent.GroupBy(s => s.rpcName + " " + s.args[0].GetType().Name).Select(g => g.Key + " x" + g.Count()));
