@@ -118,6 +118,28 @@ for (var minute = 0; minute < 4; minute++)
 boars.DeActivateCell(cells[0]);
 Console.WriteLine("after DeActivateCell: {0} in cell 0, fatigue {1}, boars left in the scene {2}", boars.CellData[0].Objects.Count, boars.CellData[0].CellFatigue, GameObject.FindObjectOfType<uLink.NetworkView>() == null ? 0 : 1);
 
+Console.WriteLine("== AI relationships");
+Host.Clear();
+var builder = new GenericRelationshipBuilder();
+var tracked = new[] { "PlayerServer(Clone)", "Crate", "Stone" }.Select(name => new GameObject(name).AddComponent<TrackedObject>()).ToArray();
+tracked[0].transform.position = new Vector3(3, 0, 4);
+tracked[1].gameObject.AddComponent<PerceivableObject>();
+Frames(1);
+foreach (var trackedObject in tracked)
+{
+	var relationship = builder.GenerateRelationship(trackedObject);
+	if (relationship == null)
+	{
+		Console.WriteLine("{0}: no relationship", trackedObject.name);
+		continue;
+	}
+	foreach (var (perceived, delta) in new[] { (true, 30f), (false, 0f), (true, 150f), (true, 0f) })
+	{
+		relationship.Tick(0.1f, perceived, delta);
+		Console.WriteLine("{0}, {1}: {2}", perceived ? "perceived" : "unperceived", delta, relationship);
+	}
+}
+
 static string Sent(uLink.NetworkView view)
 {
 	return string.Join(", ", view.sent.GroupBy(s => s.rpcName + " " + s.args[0].GetType().Name).Select(g => g.Key + " x" + g.Count()));
