@@ -3,6 +3,7 @@
 // a job, printing what came back.
 using System;
 using System.Linq;
+using EasyAntiCheat.Client;
 using UnityEngine;
 
 Console.WriteLine("== Empty scene");
@@ -17,7 +18,7 @@ Console.WriteLine("format check of {0}: {1}", madeUpKey, LicenceChalengeCalculat
 
 Console.WriteLine("== Gun, server");
 Host.Clear();
-uLink.Network.isServer = true;
+Peer(true);
 Scene.Network(Scene.BulletPrefab());
 var gun = new GunItem(100, "Items/Rifle", "Rifle").SetEntityEffect(EEntityFluidEffectType.Health, -40);
 var server = Scene.Player<EquippedHandlerServer>("PlayerServer");
@@ -39,13 +40,12 @@ Console.WriteLine("sent: {0}", Sent(server.networkView));
 
 Console.WriteLine("== Gun, owner");
 Host.Clear();
-uLink.Network.isServer = true;
+Peer(true);
 Scene.Network(Scene.BulletPrefab());
 var preloader = Scene.Player<EquippedHandlerServer>("PlayerServer");
 gun.Equip(preloader);
 Scene.UpdateServer(gun, preloader, new InputControls(), 4);
-uLink.Network.isServer = false;
-uLink.Network.isClient = true;
+Peer(false);
 var owner = Scene.Player<EquippedHandlerOwner>("PlayerOwner");
 owner.GetComponent<Inventory>().Items.Add(Scene.Ammo(3));
 var ownerClip = new ItemInstance(gun, 1) { AuxData = 2 };
@@ -64,7 +64,7 @@ Console.WriteLine("ammo type: {0}", gun.GetAmmoType());
 
 Console.WriteLine("== Melee");
 Host.Clear();
-uLink.Network.isClient = true;
+Peer(false);
 var pickaxe = new MeleeWeaponItem(101, "Items/Pickaxe", "Pickaxe").SetEntityEffect(EEntityFluidEffectType.MineHealth, -25);
 var rock = Scene.Target("Rock", new Vector3(0, 0, 2), EMaterialType.Stone, EEntityFluidEffectType.MineHealth);
 var crate = Scene.Target("Crate", new Vector3(2, 0, 0), EMaterialType.Wood, EEntityFluidEffectType.Health);
@@ -80,8 +80,7 @@ foreach (var aim in new[] { 0f, 90f })
 }
 Console.WriteLine("SwingHitGood {0}, SwingHitBad {1}", miner.GetComponent<Animator>().GetBool("SwingHitGood"), miner.GetComponent<Animator>().GetBool("SwingHitBad"));
 Console.WriteLine("rock MineHealth {0}, crate MineHealth {1}", rock.Fluids[EEntityFluidEffectType.MineHealth], crate.Fluids[EEntityFluidEffectType.MineHealth]);
-uLink.Network.isClient = false;
-uLink.Network.isServer = true;
+Peer(true);
 var swinger = Scene.Player<EquippedHandlerServer>("PlayerServer");
 pickaxe.Equip(swinger);
 Scene.UpdateServer(pickaxe, swinger, new InputControls { Primary = true });
@@ -91,7 +90,7 @@ Console.WriteLine("sent: {0}; material hit {1} at {2}, good {3}", Sent(swinger.n
 
 Console.WriteLine("== Spawning");
 Host.Clear();
-uLink.Network.isServer = true;
+Peer(true);
 var grid = new GameObject("Grid").AddComponent<PlayerActivityGrid>();
 grid.CellManager.CellSize = 10;
 grid.CellManager.CellsPerRow = 2;
@@ -140,9 +139,68 @@ foreach (var trackedObject in tracked)
 	}
 }
 
+Console.WriteLine("== Flyer");
+Host.Clear();
+Peer(false);
+var flyer = Scene.Flyer(700);
+flyer.Debug = true;
+for (var second = 0; second <= 15; second += 5)
+{
+	Console.WriteLine("t = {0:F0} s: flyer at {1}, facing {2}, Flap {3}", Time.time, flyer.Rafaga.position, flyer.Rafaga.forward, flyer.Rafaga.GetComponent<Animator>().GetBool("Flap"));
+	Frames(20, 0.25f);
+}
+Host.DrawGizmos();
+Console.WriteLine("gizmos: {0} shapes, first {1}", Gizmos.drawn.Count, Gizmos.drawn[0]);
+
+Console.WriteLine("== Poison");
+foreach (var onServer in new[] { true, false })
+{
+	Host.Clear();
+	Peer(onServer);
+	var poison = Scene.Network(Scene.PoisonPrefab(onServer)).NetInstantiate("TokarPoison", Vector3.zero, Quaternion.identity, 0);
+	var projector = poison.GetComponentInChildren<Projector>();
+	for (var second = 0; second <= 20; second += 5)
+	{
+		Console.WriteLine("{0}, t = {1:F0} s: {2}", onServer ? "server" : "client", Time.time, !poison ? "destroyed" : onServer ? "weight " + poison.GetComponent<EffectZone>().Weight : "strength " + projector.material.GetFloat("_Strength"));
+		Frames(20, 0.25f);
+	}
+}
+
+Console.WriteLine("== Terrain swap");
+Host.Clear();
+var terrain = new GameObject("Terrain").AddComponent<Terrain>();
+var splat = terrain.gameObject.AddComponent<ChangeTerrainSplat>();
+splat.terrainData = new TerrainData { name = "Winter splat" };
+Console.WriteLine("before: {0}", terrain.terrainData == null ? "no terrain data" : terrain.terrainData.name);
+splat.Assign = true;
+Frames(1);
+Console.WriteLine("after: {0}, Assign {1}", terrain.terrainData.name, splat.Assign);
+
+Console.WriteLine("== Anti-cheat");
+Host.Clear();
+Peer(false);
+Singleton<GameManager>.Instance.LoadingText = "Loading";
+var antiCheat = Singleton<EACClientManager>.Instance;
+antiCheat.StartInit();
+antiCheat.Authenticate(new byte[] { 1, 2, 3 });
+Console.WriteLine("result {0} ({1}), loading progress {2}, token {3} bytes", antiCheat.Result, antiCheat.ResultMessage, Singleton<GameManager>.Instance.LoadingProgress, Runtime.UserToken.Length);
+Runtime.Connection.Status = ConnectionStatus.Lost;
+Runtime.Connection.StatusMessage = "no reply";
+Runtime.ChangeState(StateChangeType.ServerReconnection, "Reconnecting");
+Runtime.ChangeState(StateChangeType.Action, "Untrusted module");
+Console.WriteLine("prompt \"{0}\", loading text \"{1}\", still connected {2}", Singleton<UI.PromptPanel>.Instance.Message, Singleton<GameManager>.Instance.LoadingText, uLink.Network.isClient);
+Host.Quit();
+Console.WriteLine("after quit, token released: {0}", Runtime.UserToken == null);
+
 static string Sent(uLink.NetworkView view)
 {
 	return string.Join(", ", view.sent.GroupBy(s => s.rpcName + " " + s.args[0].GetType().Name).Select(g => g.Key + " x" + g.Count()));
+}
+
+static void Peer(bool onServer)
+{
+	uLink.Network.isServer = onServer;
+	uLink.Network.isClient = !onServer;
 }
 
 static void Frames(int count, float deltaTime = 0.1f)

@@ -67,6 +67,48 @@ public static class Scene
 		return target.AddComponent<EntityStats>();
 	}
 
+	/// <summary>
+	/// A flock of one flyer at the origin, circling 100 m out about 20 m up at 600 m/s, and a world
+	/// camera beside it.
+	/// </summary>
+	public static SimpleDeterministicRafaga Flyer(float lodRange)
+	{
+		new GameObject("Cameras").AddComponent<CameraManager>().WorldCamera = new GameObject("Camera").AddComponent<Camera>();
+		var flyer = new GameObject("Flyer");
+		flyer.AddComponent<Animator>();
+		var flock = new GameObject("Rafaga").AddComponent<SimpleDeterministicRafaga>();
+		flyer.transform.parent = flock.transform;
+		flock.Rafaga = flyer.transform;
+		flock.ScaleLimits = new Vector2(1, 2);
+		flock.HeightVariance = 0.2f;
+		flock.Speed = 600;
+		flock.LodRange = lodRange;
+		return flock;
+	}
+
+	/// <summary>
+	/// The poison prefab: the server's has an EffectZone, the client's a projector with its own
+	/// material. Its weight falls from 1 to 0 over its 20 s lifetime.
+	/// </summary>
+	public static GameObject PoisonPrefab(bool server)
+	{
+		var prefab = new GameObject("TokarPoison");
+		if (server)
+		{
+			prefab.AddComponent<EffectZone>();
+		}
+		else
+		{
+			var projector = new GameObject("Projector").AddComponent<Projector>();
+			projector.material = new Material(Shader.Find("Projector/Poison"));
+			projector.transform.parent = prefab.transform;
+		}
+		var poison = prefab.AddComponent<TokarPoison>();
+		poison.WeightOverLifetime = AnimationCurve.Linear(0, 1, 1, 0);
+		poison.Lifetime = 20;
+		return prefab;
+	}
+
 	public static ItemInstance Ammo(int count)
 	{
 		return new ItemInstance((Item)Singleton<GlobalItemManager>.Instance.GetItem((int)EItemCode.Bullet), count);
