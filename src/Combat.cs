@@ -109,12 +109,11 @@ public static class EffectManager
 	/// <summary>
 	/// A puff of the material at the point, facing along the normal.
 	/// </summary>
-	public static GameObject StandardPuff(EMaterialType type, Vector3 position, Vector3 normal)
+	public static void StandardPuff(EMaterialType type, Vector3 position, Vector3 normal)
 	{
 		var puff = new GameObject("Puff " + type);
 		puff.transform.position = position;
 		puff.transform.rotation = Quaternion.FromToRotation(Vector3.up, normal);
-		return puff;
 	}
 }
 

@@ -88,11 +88,7 @@ public class GunTests : SceneTest
 		owner.GetComponent<Inventory>().Items.Add(Scene.Ammo(3));
 		var clip = new ItemInstance(_gun, 1) { AuxData = 1 };
 		_gun.Equip(owner);
-		foreach (var sent in preloader.networkView.sent)
-		{
-			var preload = (NetworkEventPreloadProjectile)sent.args[0];
-			_gun.SetPreloadedProjectileOwner(owner, uLink.NetworkView.Find(preload.NetworkViewId).GetComponent<Projectile>());
-		}
+		Scene.HandPreloads(_gun, preloader, owner);
 
 		Scene.UpdateOwner(_gun, clip, owner, new InputControls(), 8);
 		Assert.Equal("Bullets: 1/5 (3 in reserve)", Singleton<EquipmentContextHUD>.Instance.Text);

@@ -9,13 +9,7 @@ public class SpawnTests : SceneTest
 	public SpawnTests()
 	{
 		uLink.Network.isServer = true;
-		var grid = new GameObject("Grid").AddComponent<PlayerActivityGrid>();
-		grid.CellManager.CellSize = 10;
-		grid.CellManager.CellsPerRow = 2;
-		var boar = new GameObject("Boar");
-		Scene.Network(boar);
-		Scene.Box("Meadow", new Vector3(5, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.TerrainLayer).AddComponent<GroundMarker>();
-		_boars.Object = boar;
+		_boars.Object = Scene.SpawnGround();
 		_boars.CellSpawnRates[0] = 2;
 		_boars.ActivateCell(_meadow);
 	}

@@ -50,11 +50,7 @@ var owner = Scene.Player<EquippedHandlerOwner>("PlayerOwner");
 owner.GetComponent<Inventory>().Items.Add(Scene.Ammo(3));
 var ownerClip = new ItemInstance(gun, 1) { AuxData = 2 };
 gun.Equip(owner);
-foreach (var sent in preloader.networkView.sent)
-{
-	var preload = (NetworkEventPreloadProjectile)sent.args[0];
-	gun.SetPreloadedProjectileOwner(owner, uLink.NetworkView.Find(preload.NetworkViewId).GetComponent<Projectile>());
-}
+Scene.HandPreloads(gun, preloader, owner);
 Scene.UpdateOwner(gun, ownerClip, owner, new InputControls(), 8);
 Console.WriteLine("HUD: {0}", Singleton<EquipmentContextHUD>.Instance.Text);
 Scene.UpdateOwner(gun, ownerClip, owner, new InputControls { PrimaryTrigger = true });
@@ -91,14 +87,8 @@ Console.WriteLine("sent: {0}; material hit {1} at {2}, good {3}", Sent(swinger.n
 Console.WriteLine("== Spawning");
 Host.Clear();
 Peer(true);
-var grid = new GameObject("Grid").AddComponent<PlayerActivityGrid>();
-grid.CellManager.CellSize = 10;
-grid.CellManager.CellsPerRow = 2;
-var boar = new GameObject("Boar");
-Scene.Network(boar);
-Scene.Box("Meadow", new Vector3(5, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.TerrainLayer).AddComponent<GroundMarker>();
+var boars = new SpawnConfiguration { Object = Scene.SpawnGround() };
 Scene.Box("Rooftop", new Vector3(15, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.ConstructionsLayer);
-var boars = new SpawnConfiguration { Object = boar };
 var cells = new[] { new PlayerActivityCell { Cell = 0 }, new PlayerActivityCell { Cell = 1 } };
 foreach (var cell in cells)
 {

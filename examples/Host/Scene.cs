@@ -114,6 +114,34 @@ public static class Scene
 		return new ItemInstance((Item)Singleton<GlobalItemManager>.Instance.GetItem((int)EItemCode.Bullet), count);
 	}
 
+	/// <summary>
+	/// The network layer's part on the owner: each projectile that the server preloaded goes to the
+	/// owner's gun.
+	/// </summary>
+	public static void HandPreloads(GunItem gun, EquippedHandlerServer server, EquippedHandlerOwner owner)
+	{
+		foreach (var sent in server.networkView.sent)
+		{
+			var preload = (NetworkEventPreloadProjectile)sent.args[0];
+			gun.SetPreloadedProjectileOwner(owner, uLink.NetworkView.Find(preload.NetworkViewId).GetComponent<Projectile>());
+		}
+	}
+
+	/// <summary>
+	/// A grid of 10 m cells, two a row, with marked ground under cell 0, and a network manager whose
+	/// prefab, returned, is a boar.
+	/// </summary>
+	public static GameObject SpawnGround()
+	{
+		var grid = new GameObject("Grid").AddComponent<PlayerActivityGrid>();
+		grid.CellManager.CellSize = 10;
+		grid.CellManager.CellsPerRow = 2;
+		Box("Meadow", new Vector3(5, 0, 5), new Vector3(10, 1, 10), LayerMaskManager.TerrainLayer).AddComponent<GroundMarker>();
+		var boar = new GameObject("Boar");
+		Network(boar);
+		return boar;
+	}
+
 	public static void UpdateServer<TItem, TState>(WeaponBaseItem<TItem, TState> item, EquippedHandlerServer handler, InputControls input, int frames = 1)
 		where TItem : WeaponBaseItem<TItem, TState> where TState : ItemBaseEquippedState, new()
 	{

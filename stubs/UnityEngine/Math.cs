@@ -15,11 +15,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-		}
 	}
 
 	public struct Vector3
