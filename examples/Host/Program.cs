@@ -105,7 +105,7 @@ for (var minute = 0; minute < 4; minute++)
 	}
 }
 boars.DeActivateCell(cells[0]);
-Console.WriteLine("after DeActivateCell: {0} in cell 0, fatigue {1}, boars left in the scene {2}", boars.CellData[0].Objects.Count, boars.CellData[0].CellFatigue, GameObject.FindObjectOfType<uLink.NetworkView>() == null ? 0 : 1);
+Console.WriteLine("after DeActivateCell: {0} in cell 0, fatigue {1}, any boar left in the scene: {2}", boars.CellData[0].Objects.Count, boars.CellData[0].CellFatigue, GameObject.FindObjectOfType<uLink.NetworkView>() != null);
 
 Console.WriteLine("== AI relationships");
 Host.Clear();
