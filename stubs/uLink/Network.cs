@@ -31,8 +31,6 @@ namespace uLink
 		{
 			this.id = id;
 		}
-
-		public override string ToString() { return "ViewID " + id; }
 	}
 
 	public struct NetworkPlayer
@@ -45,8 +43,6 @@ namespace uLink
 		{
 			this.id = id;
 		}
-
-		public override string ToString() { return id == 0 ? "Server" : "Player " + id; }
 	}
 
 	public enum RPCMode
