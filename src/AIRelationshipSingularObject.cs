@@ -17,9 +17,13 @@ public sealed class AiRelationshipSingularObject : AIRelationshipSingularSimple
 		_perceiveCount++;
 		if (isPerceived)
 		{
-			// Only a perceived tick updates the last known position; this assumes the tracker
-			// still holds the uid.
-			_lastKnownPosition = Singleton<EntityTracker>.Instance.GetObjectByUID(_uid).GetCachedPosition();
+			// Only a perceived tick updates the last known position; a uid that the tracker no
+			// longer holds keeps the old one.
+			var trackedObj = Singleton<EntityTracker>.Instance.GetObjectByUID(_uid);
+			if (trackedObj != null)
+			{
+				_lastKnownPosition = trackedObj.GetCachedPosition();
+			}
 		}
 		// Clamped to -100..100 as in HearAbout.
 		_sentiment = Mathf.Clamp(_sentiment, -100, 100);

@@ -74,5 +74,10 @@ public class RelationshipTests : SceneTest
 		Assert.Equal(new Vector3(1, 0, 0), relationship.LastKnownPosition);
 		relationship.HearAbout(-500);
 		Assert.Equal(-100, relationship.CurrentSentiment);
+
+		Object.Destroy(crate.gameObject);
+		relationship.Tick(0.1f, true, 10);
+		Assert.Equal(new Vector3(1, 0, 0), relationship.LastKnownPosition);
+		Assert.Equal(-90, relationship.CurrentSentiment);
 	}
 }
