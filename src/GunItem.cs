@@ -229,7 +229,8 @@ public class GunItem : WeaponBaseItem<GunItem, GunItemEquippedState>, INetSerial
             ReloadClient(itemInstance, state);
         }
 
-        if (input.PrimaryTrigger)
+        // Like the server, the owner fires only on the rising edge of the trigger.
+        if (input.PrimaryTrigger && !state.FirePrevious)
         {
             if (itemInstance.AuxData != 0)
             {
@@ -253,6 +254,7 @@ public class GunItem : WeaponBaseItem<GunItem, GunItemEquippedState>, INetSerial
                 ReloadClient(itemInstance, state);
             }
         }
+        state.FirePrevious = input.PrimaryTrigger;
     }
 
 

@@ -103,7 +103,10 @@ public class GunTests : SceneTest
 		Assert.Equal("Group/Gunshot", owner.GetComponent<AudioSource>().lastOneShot.name);
 		Assert.Equal("Bullets: 0/5 (3 in reserve)", Singleton<EquipmentContextHUD>.Instance.Text);
 
-		Scene.UpdateOwner(_gun, clip, owner, new InputControls(), 31);
+		clip.AuxData = 2;
+		Scene.UpdateOwner(_gun, clip, owner, new InputControls(), 32);
+		Scene.UpdateOwner(_gun, clip, owner, new InputControls { PrimaryTrigger = true }, 3);
+		Assert.Equal(1, clip.AuxData);
 		_gun.DestroyProjectileBufferWithTimeout(owner);
 		Assert.Empty(_gun.EquippedState(owner).PreloadedProjectile);
 	}
