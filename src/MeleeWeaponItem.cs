@@ -135,7 +135,7 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
                     var hitStats = raycastHit.Value.transform.GetComponentInAncestors<EntityStats>();
 
 
-                    if (hitStats != null)
+                    if (hitStats != null && (hitBox == null || !hitBox.RequiresAntilag))
                     {
                         ApplyEffects(handler, hitStats, not.point, not.normal, dir, EHitboxItem.None);
                         OnStatsHit.Invoke(hitStats, handler);
@@ -320,11 +320,13 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
     {
         MeleeWeaponEquippedState state = EquippedState(handler);
 
-        // State.Animator is used without the null check that TriggerSwing makes.
         state.AudioManager.ImpactSource.PlayOneShot(Singleton<AudioClipManager>.Instance.GetMeleImpactSound(type, isGood));
         EffectManager.StandardPuff(type, position, normal);
 
-        state.Animator.SetTrigger((isGood) ? "SwingHitGood" : "SwingHitBad");
+        if (state.Animator != null)
+        {
+            state.Animator.SetTrigger((isGood) ? "SwingHitGood" : "SwingHitBad");
+        }
     }
 
     public MeleeWeaponItem AddSwingDelay(float delay)

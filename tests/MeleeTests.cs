@@ -117,5 +117,11 @@ public class MeleeTests : SceneTest
 
 		Assert.True(proxy.GetComponent<Animator>().GetBool("Fire"));
 		Assert.Equal(0.6f, _pickaxe.EquippedState(proxy).TimeTillUse);
+
+		var withoutAnimator = Scene.Player<EquippedHandlerProxy>("PlayerProxy");
+		Object.Destroy(withoutAnimator.GetComponent<CharacterAnimationInputs>());
+		_pickaxe.Equip(withoutAnimator);
+		_pickaxe.HitMaterial(withoutAnimator, EMaterialType.Stone, Vector3.zero, Vector3.up, true);
+		Assert.Equal("Melee Impact/Stone Good", withoutAnimator.GetComponent<AudioSource>().lastOneShot.name);
 	}
 }
