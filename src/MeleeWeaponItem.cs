@@ -88,11 +88,11 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
 
                 if (raycastHit != null)
                 {
-                    var not = raycastHit.Value;
+                    var hit = raycastHit.Value;
 
                     EMaterialType material;
                     // is it attached to the stuff
-                    var attachment = StructureManager.GetAttachment(new HitInfo(not));
+                    var attachment = StructureManager.GetAttachment(new HitInfo(hit));
                     bool isGood = false;
                     if (attachment != null)
                     {
@@ -104,7 +104,7 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
                     }
                     else
                     {
-                        var materialConfig = not.collider.transform.GetComponentInAncestors<MaterialConfig>();
+                        var materialConfig = hit.collider.transform.GetComponentInAncestors<MaterialConfig>();
                         if (materialConfig == null)
                         {
                             // Surfaces without a MaterialConfig count as dirt and are never a good
@@ -122,7 +122,7 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
                     }
 
                     // IS GOOD
-                    HitMaterial(handler, material, not.point, Vector3.Reflect(dir, not.normal), isGood);
+                    HitMaterial(handler, material, hit.point, Vector3.Reflect(dir, hit.normal), isGood);
 
                     var hitBox = raycastHit.Value.transform.GetComponent<HitboxIdentifier>();
                     // Hitboxes that need antilag are not damaged locally; the hit is claimed and
@@ -137,7 +137,7 @@ public class MeleeWeaponItem : WeaponBaseItem<MeleeWeaponItem, MeleeWeaponEquipp
 
                     if (hitStats != null && (hitBox == null || !hitBox.RequiresAntilag))
                     {
-                        ApplyEffects(handler, hitStats, not.point, not.normal, dir, EHitboxItem.None);
+                        ApplyEffects(handler, hitStats, hit.point, hit.normal, dir, EHitboxItem.None);
                         OnStatsHit.Invoke(hitStats, handler);
                     }
 

@@ -22,7 +22,7 @@ public abstract class SlowUpdater : MonoBehaviour
 		StartCoroutine(SlowUpdates());
 	}
 
-	public abstract float SlowUpdate(float tickSizes);
+	public abstract float SlowUpdate(float tickSize);
 
 	/// <summary>
 	/// The slow updates end with the object; nothing else is held.

@@ -54,9 +54,9 @@ public class TokarPoison : SlowUpdater
 		Singleton<HNetworkManager>.Instance.NetDestroy(networkView);
 	}
 
-	public override float SlowUpdate(float tickSizes)
+	public override float SlowUpdate(float tickSize)
 	{
-		_timeAlive += tickSizes;
+		_timeAlive += tickSize;
 		// Curve sampled at lifetime fraction 0..1 and clamped to 0..1; at 15 s of 30 it reads the
 		// curve at 0.5.
 		var currentWeight = Mathf.Clamp(WeightOverLifetime.Evaluate(_timeAlive / Lifetime), 0, 1);
