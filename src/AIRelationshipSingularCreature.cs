@@ -47,6 +47,6 @@ public sealed class AIRelationshipSingularCreature : AIRelationshipSingularSimpl
 
 	public override string ToString()
 	{
-		return string.Format("{0}:  Target: {3}   Last Position: {1}   Sentiment: {2}  Tag: {4}", base.GetType(), LastKnownPosition, CurrentSentiment, UID, _relationshipType);
+		return string.Format("{0}:  Target: {3}   Last Position: {1}   Sentiment: {2}  Tag: {4}", GetType(), LastKnownPosition, CurrentSentiment, UID, _relationshipType);
 	}
 }

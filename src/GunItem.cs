@@ -16,8 +16,8 @@ public class GunItem : WeaponBaseItem<GunItem, GunItemEquippedState>, INetSerial
     protected ESoundGroupType _fireSoundGroup;
     protected float _kickBackAmount = 4;
     protected string _projectilePrefab = "BulletProjectile";
-    protected Vector3 _muzzleFpsFlashOffset = new Vector3(0f,0f,0f);
-    protected Vector3 _muzzleFlashOffset = new Vector3(0f,0f,0f);
+    protected Vector3 _muzzleFpsFlashOffset = Vector3.zero;
+    protected Vector3 _muzzleFlashOffset = Vector3.zero;
     
     protected int _clipSize = 5;
     protected float _reloadTime = 3;
@@ -322,8 +322,7 @@ public class GunItem : WeaponBaseItem<GunItem, GunItemEquippedState>, INetSerial
         var bloomValue = Mathf.Lerp(movementRange + inaccuracyRange + .5f, inaccuracyRange, state.Character.State.SightedAmount);
 
         // Each Euler axis gets an independent random angle in plus or minus bloomValue degrees.
-        var inaccuracyDirection = Quaternion.Euler(Random.Range(-bloomValue,bloomValue), Random.Range(-bloomValue,bloomValue),Random.Range(-bloomValue,bloomValue));
-        return inaccuracyDirection;
+        return Quaternion.Euler(Random.Range(-bloomValue,bloomValue), Random.Range(-bloomValue,bloomValue),Random.Range(-bloomValue,bloomValue));
     }
     #endregion
 

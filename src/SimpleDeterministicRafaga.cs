@@ -121,8 +121,7 @@ public class SimpleDeterministicRafaga : MonoBehaviour
 
         // The height term is multiplied by radiusMod too, so actual height is heightOffset times
         // the current radius.
-        var nextPos = (new Vector3(Mathf.Cos(circlePos), heightOffset, Mathf.Sin(circlePos))) * radiusMod;
-        return nextPos;
+        return new Vector3(Mathf.Cos(circlePos), heightOffset, Mathf.Sin(circlePos)) * radiusMod;
     }
 
     private void OnDrawGizmos()

@@ -94,7 +94,7 @@ public class SpawnConfiguration
 			RaycastHit hitInfo;
 			// Casts from 1000 up down 2000 so both terrain and constructions under the point are
 			// hit.
-			if (Physics.Raycast(randomPoint.x0z(1000), Vector3.down, out hitInfo, 2000f, (int)LayerMaskManager.TerrainAndConstructions))
+			if (Physics.Raycast(randomPoint.x0z(1000), Vector3.down, out hitInfo, 2000f, LayerMaskManager.TerrainAndConstructions))
 			{
 				var groundMarker = hitInfo.collider.gameObject.GetComponent<GroundMarker>();
 				// Only surfaces with a GroundMarker accept a spawn; any other hit uses up an
@@ -173,7 +173,7 @@ public class SpawnConfiguration
 	void DebugSpawn(CellSpawnRecord cell)
 	{
 		Vector2 pos = Singleton<PlayerActivityGrid>.Instance.CellManager.GetRandomPointInCell(cell.Cell);
-		var go = GameObject.Instantiate(Object) as GameObject;
+		var go = GameObject.Instantiate(Object);
 		go.transform.position = pos.x0z(5f);
 		cell.Objects.Add(go);
 
